@@ -25,6 +25,7 @@ namespace Plugin.Tests
 
         [Theory]
         [InlineData(true)]
+        [InlineData(false)]
         public void LoadReadsSettingsAndLogsStartedToHost(bool hostHasTerminal)
         {
             if (!hostHasTerminal)

@@ -55,8 +55,8 @@ namespace Plugin
             // The config is loaded with the release type as its argument, and its token tags every
             // log event and Sentry event.
             string token = BeInTouchConfigHelper.Load(releaseType).Token;
-            // The null-conditional leaves TerminalId null when there is no host terminal, but
-            // AddIikoTags reads the terminal without that guard.
+            // The null-conditional leaves TerminalId null when there is no host terminal, as
+            // AddIikoTags leaves its terminal tags.
             string hostTerminal = PluginContext.Operations.GetHostTerminal()?.Id.ToString();
 
             const string dsnSentry = "https://PUBLIC_KEY@sentry.example/33";
@@ -94,8 +94,8 @@ namespace Plugin
         private static void AddIikoTags(SentrySerilogOptions item)
         {
             var terminal = PluginContext.Operations.GetHostTerminal();
-            item.DefaultTags.Add("TerminalId", terminal.Id.ToString());
-            item.DefaultTags.Add("TerminalName", terminal.Name);
+            item.DefaultTags.Add("TerminalId", terminal?.Id.ToString());
+            item.DefaultTags.Add("TerminalName", terminal?.Name);
 
             var restaurant = PluginContext.Operations.GetHostRestaurant();
             item.DefaultTags.Add("RestaurantName", restaurant.Name);
