@@ -35,10 +35,7 @@ namespace Resto.Front.Api {
 }
 
 namespace Resto.Front.Api.Attributes {
-    [AttributeUsage(AttributeTargets.Class)]
     public sealed class PluginLicenseModuleIdAttribute : Attribute {
-        public PluginLicenseModuleIdAttribute(int moduleId) => ModuleId = moduleId;
-
-        public int ModuleId { get; }
+        public PluginLicenseModuleIdAttribute(int moduleId) { }
     }
 }
