@@ -9,7 +9,8 @@ namespace Plugin.BeInTouch
         public static void Run(Stack<IDisposable> subscriptions)
         {
             Log.Information("Plugin started.");
-            // The logger is pushed first so that it is released last and unloading flushes its sinks.
+            // The logger is pushed first so that it is released last and unloading flushes its
+            // sinks.
             subscriptions.Push((IDisposable)Log.Logger);
         }
 
