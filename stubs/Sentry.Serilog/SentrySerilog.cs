@@ -8,8 +8,8 @@ using Serilog.Events;
 
 namespace Sentry.Serilog {
     public class SentrySerilogOptions : SentryOptions {
-        public LogEventLevel MinimumBreadcrumbLevel { get; set; } = LogEventLevel.Information;
-        public LogEventLevel MinimumEventLevel { get; set; } = LogEventLevel.Error;
+        public LogEventLevel MinimumBreadcrumbLevel { get; set; }
+        public LogEventLevel MinimumEventLevel { get; set; }
     }
 
     public static class SentrySinkExtensions {
