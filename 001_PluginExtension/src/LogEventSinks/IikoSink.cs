@@ -13,12 +13,12 @@ namespace Plugin.Extension.LogEventSinks {
             // Rendering happens once here and the same text goes to every host log level below.
             var message = logEvent.RenderMessage(_formatProvider);
 
-            // Only Error carries the exception to the host log; exceptions on other levels are
-            // dropped and only the message is kept.
-            if (logEvent.Level == LogEventLevel.Error &&
+            // Only Error and Fatal carry the exception to the host log; exceptions on other levels
+            // are dropped and only the message is kept.
+            if (logEvent.Level >= LogEventLevel.Error &&
                 logEvent.Exception != null) {
                 PluginContext.Log.Error(message, logEvent.Exception);
-            } else if (logEvent.Level == LogEventLevel.Error) {
+            } else if (logEvent.Level >= LogEventLevel.Error) {
                 PluginContext.Log.Error(message);
             } else if (logEvent.Level == LogEventLevel.Information) {
                 PluginContext.Log.Info(message);
