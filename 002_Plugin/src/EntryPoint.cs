@@ -33,6 +33,12 @@ namespace Plugin
             catch (Exception exception)
             {
                 PluginContext.Log.Error(exception.Message, exception);
+                // The host never disposes a plugin that failed to load, so what Run registered is
+                // released here.
+                while (subscriptions.Any())
+                {
+                    subscriptions.Pop().Dispose();
+                }
                 // Rethrown after logging so the host sees that the plugin failed to load, rather
                 // than keeping a half-initialized instance.
                 throw;
