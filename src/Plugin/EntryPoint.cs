@@ -52,10 +52,10 @@ namespace Plugin
 
         private static void InitializeLogger()
         {
-            const string releaseType = "official";
-            const string projectName = "iiko-bit";
-            const string sourceName = "plugin";
-            const string releaseVersion = "2.5.29";
+            const string releaseType = Consts.ReleaseType;
+            const string projectName = Consts.ProjectName;
+            const string sourceName = Consts.SourceName;
+            const string releaseVersion = Consts.ReleaseVersion;
             const string httpSinkEndpoint = "https://log-collector.example";
 
             // The config is loaded with the release type as its argument, and its token tags every
