@@ -63,12 +63,12 @@ namespace Plugin
             string token = BeInTouchConfigHelper.Load(releaseType).Token;
             // The null-conditional leaves TerminalId null when there is no host terminal, as
             // AddIikoTags leaves its terminal tags.
-            string hostTerminal = PluginContext.Operations.GetHostTerminal()?.Id.ToString();
+            string terminalId = PluginContext.Operations.GetHostTerminal()?.Id.ToString();
 
             const string dsnSentry = "https://PUBLIC_KEY@sentry.example/33";
             Log.Logger = new LoggerConfiguration()
                 .Enrich.WithProperty("Token", token)
-                .Enrich.WithProperty("TerminalId", hostTerminal)
+                .Enrich.WithProperty("TerminalId", terminalId)
                 .Enrich.WithProperty("ProjectName", projectName)
                 .Enrich.WithProperty("SourceName", sourceName)
                 .Enrich.WithProperty("ReleaseVersion", releaseVersion)
